@@ -1058,9 +1058,7 @@ public class GameScene : MonoBehaviour
 	}
 	
 	void reportScoreToBoard () {
-		Social.ReportScore(hiscore, GOOGLE_LEADERBOARD_ID, (bool success_) => {
-            
-        });
+		Social.ReportScore(hiscore, GOOGLE_LEADERBOARD_ID, ReportScoreComplete);
 	}
 	
 	void ReportScore (bool success) {
