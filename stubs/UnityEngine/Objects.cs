@@ -36,7 +36,6 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component, new() {
 			T component = new T();
-			component.name = name;
 			component.gameObject = this;
 			components.Add(component);
 			return component;
