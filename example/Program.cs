@@ -18,7 +18,7 @@ public static class Program
 	/// <summary>
 	/// Sets the scene up and runs its first frame, in which GameScene starts.
 	/// </summary>
-	public static GameScene loadScene(){
+	public static void loadScene(){
 		PlayerLoop.Clear();
 		new GameObject("Main Camera").AddComponent<Camera>();
 		GameScene game = new GameObject("GameScene").AddComponent<GameScene>();
@@ -29,7 +29,6 @@ public static class Program
 		game.clipScore4 = new AudioClip{ name = "clipScore4" };
 		game.clipScore5 = new AudioClip{ name = "clipScore5" };
 		PlayerLoop.Frame(1/60.0f);
-		return game;
 	}
 
 	/// <summary>
