@@ -259,8 +259,9 @@ public class GameScene : MonoBehaviour
 							isStarted = true;
 						}
 						// isWarningOn stops a second looping flash from being created while one
-						// runs. initVariables clears it for the next round.
-						if(timeLeft<5 && !isWarningOn){
+						// runs, and isGameOver stops a wrong tap from starting one after the round
+						// ends. initVariables clears it for the next round.
+						if(timeLeft<5 && !isWarningOn && !isGameOver){
 							Debug.Log ("warning");
 							isWarningOn = true;
 							changeToWarningColor();

@@ -174,6 +174,14 @@ public class GameTests : IDisposable
 		Assert.Equal("score", topLabel());
 		Assert.Equal(main, Camera.main.backgroundColor);
 		Assert.Equal(main, numberColor());
+
+		// A wrong tap under 5 s ends the round without starting a flash.
+		play();
+		tapNumber(1, 25.5f);
+		main = Camera.main.backgroundColor;
+		tapNumber(numbers().Max(n => int.Parse(n)), 6);
+		Assert.Equal("score", topLabel());
+		Assert.Equal(main, Camera.main.backgroundColor);
 	}
 
 	[Fact]
