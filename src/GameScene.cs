@@ -84,7 +84,7 @@ public class GameScene : MonoBehaviour
 		
 		// Every pixel size in this class is authored for a 960-pixel-tall screen. A
 		// 1920-pixel-tall screen gives 2.0, which doubles every size and gap.
-		worldScale = (float)Screen.height/960.0f;
+		worldScale = Screen.height/960.0f;
 
 		mainColor = selectColor();
 		
@@ -773,7 +773,7 @@ public class GameScene : MonoBehaviour
 		// The score is the count of correct taps, because targetNum starts at 1 and advances once
 		// per correct tap.
 		topValString = string.Empty + (targetNum-1);
-		determineHiScore((targetNum-1));
+		determineHiScore(targetNum-1);
 		topHiScoreString = "best: " + hiscore;
 
 
@@ -959,7 +959,7 @@ public class GameScene : MonoBehaviour
 	}
 
 	void animateBounceDown(TweenEvent data){
-		SpriteRenderer sprR = (SpriteRenderer)(((object[])(data.parms))[0]);
+		SpriteRenderer sprR = (SpriteRenderer)data.parms[0];
 		Vector3 amount = new Vector3(0,-20*worldScale,0);
 		HOTween.To(sprR.transform,250.0f*0.001f,"localPosition",amount,true,EaseType.EaseOutBounce,0);
 
@@ -969,7 +969,7 @@ public class GameScene : MonoBehaviour
 		for(int i=0;i<Constants.maxEggCount;i++){
 			SpriteRenderer sprR = egg[i];
 			// Each egg starts 25 ms after the previous one, so the last of seven begins 150 ms in.
-			HOTween.To(sprR.transform,750.0f*0.001f,"localPosition",new Vector3(0,Screen.height,0),true,EaseType.EaseOutBack,25.0f*0.001f*(float)i);
+			HOTween.To(sprR.transform,750.0f*0.001f,"localPosition",new Vector3(0,Screen.height,0),true,EaseType.EaseOutBack,25.0f*0.001f*i);
 		}
 
 		HOTween.To(goBtmLabel.transform,550.0f*0.001f,"position",new Vector3(Screen.width*0.5f,Screen.height*0.95f,0),false);
