@@ -306,9 +306,7 @@ public class GameScene : MonoBehaviour
 		
 		
 		
-		float yOffset = 0;
-		
-		yOffset = 1.5f;
+		float yOffset = 1.5f;
 		
 		
 		// With yOffset at 1.5, these two buttons sit at 2.3 and 2.15 screen heights within the
@@ -501,16 +499,11 @@ public class GameScene : MonoBehaviour
 			break;
 		}
 
-		Color retCol = new Color(_r/255.0f,_g/255.0f,_b/255.0f);
-		return retCol;
+		return new Color(_r/255.0f,_g/255.0f,_b/255.0f);
 	}
 
 	void changeToWarningColor(){
-		float _r = 0,_b = 0,_g = 0;
-		
-		_r = 253;_g = 71;_b = 77;
-
-		Color alertCol = new Color(_r/255.0f,_g/255.0f,_b/255.0f);
+		Color alertCol = new Color(253/255.0f,71/255.0f,77/255.0f);
 		
 		Tweener bgT = HOTween.To (Camera.main,0.75f,"backgroundColor",alertCol);
 		Tweener textT = HOTween.To (numberStyle.normal,0.75f,"textColor",alertCol);
@@ -967,9 +960,8 @@ public class GameScene : MonoBehaviour
 
 	void animateEggsIn(){
 		for(int i=0;i<Constants.maxEggCount;i++){
-			SpriteRenderer sprR = egg[i];
 			// Each egg starts 25 ms after the previous one, so the last of seven begins 150 ms in.
-			HOTween.To(sprR.transform,750.0f*0.001f,"localPosition",new Vector3(0,Screen.height,0),true,EaseType.EaseOutBack,25.0f*0.001f*i);
+			HOTween.To(egg[i].transform,750.0f*0.001f,"localPosition",new Vector3(0,Screen.height,0),true,EaseType.EaseOutBack,25.0f*0.001f*i);
 		}
 
 		HOTween.To(goBtmLabel.transform,550.0f*0.001f,"position",new Vector3(Screen.width*0.5f,Screen.height*0.95f,0),false);
@@ -977,8 +969,7 @@ public class GameScene : MonoBehaviour
 
 	void animateEggsOut(){
 		for(int i=0;i<Constants.maxEggCount;i++){
-			SpriteRenderer sprR = egg[i];
-			HOTween.To(sprR.transform,350.0f*0.001f,"localPosition",new Vector3(0,-Screen.height,0),true,EaseType.EaseInBack,0);
+			HOTween.To(egg[i].transform,350.0f*0.001f,"localPosition",new Vector3(0,-Screen.height,0),true,EaseType.EaseInBack,0);
 		}
 
 		HOTween.To(goBtmLabel.transform,850.0f*0.001f,"position",new Vector3(Screen.width*0.5f,Screen.height*1.45f,0),false);
@@ -1003,12 +994,9 @@ public class GameScene : MonoBehaviour
 		sprR.transform.localPosition = new Vector3(pos.x,pos.y,0);
 		sprR.transform.localScale = new Vector3(0,0,1);
 
-		float delay = 1;
-		Vector3 tinyScale = new Vector3(worldScale*delay,worldScale*delay,1);
-		
-		// delay is 1, so the popup grows to the full worldScale with no wait and is destroyed 1.05
-		// s after creation.
-		HOTween.To(sprR.transform,350.0f*0.001f,"localScale",tinyScale,false,EaseType.EaseOutBack,delay-1);
+		// The popup grows to the full worldScale with no wait and is destroyed 1.05 s after
+		// creation.
+		HOTween.To(sprR.transform,350.0f*0.001f,"localScale",new Vector3(worldScale,worldScale,1),false,EaseType.EaseOutBack,0);
 		Destroy(go,1.05f);
 	}
 
@@ -1031,21 +1019,10 @@ public class GameScene : MonoBehaviour
 	/// scale 0 shrinks to its centre point.
 	/// </summary>
 	bool isPointInBound(float x,float y, float width, float height, Vector3 mousePos){
-		bool inside = false;
-		float _ax,_ay,_aw,_ah;
-		_ax = mousePos.x;
-		_ay = mousePos.y;
-		
 		x -= width*0.5f;
 		y -= height*0.5f;
 		
-		_aw = width;
-		_ah = height;
-		
-		if(_ax >= x && _ax <= (x+_aw) && _ay >= y && _ay <= (y+_ah)){
-			inside = true;
-		}
-		return inside;
+		return mousePos.x >= x && mousePos.x <= (x+width) && mousePos.y >= y && mousePos.y <= (y+height);
 	}
 
 
