@@ -392,8 +392,8 @@ public class GameScene : MonoBehaviour
 		// egg, and the bonus eggs tied to egg[5] and egg[6], rely on that count being seven.
 		for(int j=0;j<3;j++){
 			for(int k=0;k<3;k++){
-				int kk = j*3 + k;
-				if(kk==2 || kk==8){
+				int cell = j*3 + k;
+				if(cell==2 || cell==8){
 					continue;
 				}
 				GameObject go = new GameObject("egg"+counter);
@@ -795,10 +795,10 @@ public class GameScene : MonoBehaviour
 	}
 
 	void revealTimeBonus(){
-		int tt = Random.Range(0,Constants.maxTimeEggCount);
-		eggTime[tt].color = new Color(1,1,1,1);
-		isTimeOn[tt] = true;
-		animateBounceUp(eggTime[tt]);
+		int slot = Random.Range(0,Constants.maxTimeEggCount);
+		eggTime[slot].color = new Color(1,1,1,1);
+		isTimeOn[slot] = true;
+		animateBounceUp(eggTime[slot]);
 	}
 
 	void hideTimeBonus(){
