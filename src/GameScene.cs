@@ -996,7 +996,7 @@ public class GameScene : MonoBehaviour
 
 		// The popup grows to the full worldScale with no wait and is destroyed 1.05 s after
 		// creation.
-		HOTween.To(sprR.transform,350.0f*0.001f,"localScale",new Vector3(worldScale,worldScale,1),false,EaseType.EaseOutBack,0);
+		animatePopIn(sprR,0);
 		Destroy(go,1.05f);
 	}
 
